@@ -142,7 +142,7 @@ public class AdmobManager : MonoBehaviour {
 				}
 			}
 		}
-		else if (eAdsMenu == ShowAdsMenu.Home)
+		else if (eAdsMenu == ShowAdsMenu.MainMenu)
 		{
 			if (m_nMaxCountMenuHome != 0)
 			{

@@ -48,13 +48,13 @@ public class EffectManager : MonoBehaviour {
     public void AnalyzeEffectZumaBall(ZumaBall pZumaBall)
     {
         BallType eType = pZumaBall.m_eType;
-        if (eType != BallType.None)
+        if (eType != BallType.Normal)
         {
             Debug.Log("Active skill: " + eType);
         }
         // m_listPrefabEffects is indexed by the BallType value, so its order must match the enum
-        // at least for None and Bomb.
-        if (eType == BallType.None)
+        // at least for Normal and Bomb.
+        if (eType == BallType.Normal)
         {
             GameObject pGameObjectEffect = Instantiate(m_listPrefabEffects[(int)eType]);
             pGameObjectEffect.transform.position = pZumaBall.transform.position;

@@ -303,8 +303,8 @@ public class GamePlayManager : MonoBehaviour
 	public void GotoNextLevel()
 	{
 		//Kiểm tra số sao thu được ở level hiện tại có lớn hơn số sao để mở khóa world mới không?
-		int nTotalStar = Menu.m_TheWorld[TheGameModes.global_iIndexOfWorld].f_TotalStar();
-		// The comparison is strict, so matching the threshold exactly does not unlock the world.
+		int nTotalStar = Menu.m_TheWorld[TheGameModes.global_iIndexOfWorld - 1].f_TotalStar();
+		// The current world's stars against the next world's threshold, strictly greater.
 		if(nTotalStar > Menu.m_arrStarToUnlockWorld[TheGameModes.global_iIndexOfWorld])
 		{ 
 			m_objMenuWin.SetActive(false);	
@@ -655,7 +655,7 @@ public class GamePlayManager : MonoBehaviour
 		objBall.GetComponent<ZumaBall>().m_eStatus = BallStatus.InList;
 		
 		//Get random ball
-		if(LevelManager.Instance.m_eLevelGenType == LevelBallGenType.Random)
+		if(LevelManager.Instance.m_eLevelGenType == LevelGenType.Random)
 		{
 			// Colours come in runs. When m_nColorGroup is 0, a new colour is picked and a 1–100
 			// roll sets how many more balls repeat it (0–5). Each later call decrements the count
@@ -687,7 +687,7 @@ public class GamePlayManager : MonoBehaviour
 		}
 		else
 		{
-			// Sequence mode reads the colour by generated count, so the array needs at least
+			// Arrange mode reads the colour by generated count, so the array needs at least
 			// m_nBallCount entries.
 			m_nColorIndex = LevelManager.Instance.m_arrayLevelBalls[m_nGenBallCount];
 		}

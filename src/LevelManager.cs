@@ -217,6 +217,7 @@ public class LevelManager : MonoBehaviour {
         }
         else{
 
+            l_iLevelIndex                   = Player.Instance.m_nCurrentLevel - 1;  // the player's classic level
             if( l_iLevelIndex <= GameConfig.Instance.m_nMaxLevelOfWorld_Classic ) {
                 
                 l_sBallIDsXmlData           = pTheWorldData.s_ListLevel_BallLine[l_iLevelIndex];

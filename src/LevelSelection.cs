@@ -61,8 +61,8 @@ public class LevelSelection : MonoBehaviour {
         
         F_SetTextIDForLevelButton();
 
-        // The denominator is three stars per level of the world.
-        m_txtTotalStar.text = Menu.m_TheWorld[ TheGameModes.global_iIndexOfWorld ].f_TotalStar().ToString() + "/" + GameConfig.Instance.m_nMaxLevelOfWorld * 3;
+        // The selected world's stars; the denominator is three stars per level of the world.
+        m_txtTotalStar.text = Menu.m_TheWorld[ s_iTheWorldToLoad - 1 ].f_TotalStar().ToString() + "/" + GameConfig.Instance.m_nMaxLevelOfWorld * 3;
 
         m_objDoor  = GameObject.FindGameObjectWithTag("isDoor");
 

@@ -139,7 +139,7 @@ public class Menu : MonoBehaviour
 		}
 		else if (pButton == m_pBtnRate)
 		{
-            
+			Application.OpenURL("https://store.example/apps/marble-game");
 		}
 	}
 
@@ -279,10 +279,10 @@ public class Menu : MonoBehaviour
 
 			else
 			{
-				// The comparison is strict. With a threshold of 20, a world with 20 stars stays
-				// locked and one with 21 unlocks. A purchase unlocks it regardless. Nothing here
-				// sets s_blsUnlock back to false.
-				if (m_TheWorld[i].f_TotalStar() > m_arrStarToUnlockWorld[i] || UM_InAppPurchaseManager.Instance.IsProductPurchased(m_strIAPId[i + 1]))
+				// The stars counted are the previous world's, and the comparison is strict. With a
+				// threshold of 20, 20 stars there keep this world locked and 21 unlock it. A purchase
+				// unlocks it regardless. Nothing here sets s_blsUnlock back to false.
+				if (m_TheWorld[i - 1].f_TotalStar() > m_arrStarToUnlockWorld[i] || UM_InAppPurchaseManager.Instance.IsProductPurchased(m_strIAPId[i + 1]))
 				{
 					m_TheWorld[i].s_blsUnlock = true;
 					m_listLockOfWorld[i].SetActive(false);

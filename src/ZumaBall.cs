@@ -19,7 +19,7 @@ public class ZumaBall : MonoBehaviour
     // Status of ball
     public BallStatus m_eStatus;
 
-    // Rolling status of ball (normal or rollBack)
+    // Rolling status of ball (rolling, rollBack or stop)
     public BallRollingStatus m_eRollingStatus;
 
     /*------ Delay rotation ------*/
@@ -156,7 +156,7 @@ public class ZumaBall : MonoBehaviour
         // rolling back.
         if (m_fDistance > 0)
         {
-            if (m_eRollingStatus == BallRollingStatus.Normal)
+            if (m_eRollingStatus == BallRollingStatus.Rolling)
             {
                 m_objBallRender.transform.RotateAround(transform.position, transform.up, m_fRotateSpeed);
             }

@@ -1,0 +1,6 @@
+public enum BallRollingStatus
+{
+    Rolling,
+    RollBack,
+    Stop
+}

@@ -1,0 +1,6 @@
+public enum BallStatus
+{
+    Ready,
+    Fired,
+    InList
+}

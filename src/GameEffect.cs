@@ -1,0 +1,12 @@
+public enum GameEffect
+{
+    None,
+    PrepareBall,
+    Freeze,
+    RollBack,
+    RollBackRevive,
+    Slowdown,
+    MoveToBlackHole,
+    Bonus,
+    WaitRevive
+}

@@ -1,0 +1,9 @@
+public enum GameState
+{
+    Playing,
+    Pause,
+    WaitRevive,
+    Lose,
+    PrepareWin,
+    Win
+}

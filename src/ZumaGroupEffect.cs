@@ -1,0 +1,5 @@
+public enum ZumaGroupEffect
+{
+    Normal,
+    RollBack
+}

@@ -1,0 +1,6 @@
+public enum ZumaGroupStatus
+{
+    Rolling,
+    RollBack,
+    Stopped
+}
