@@ -82,13 +82,11 @@ public class DHCrossPromotionManager : MonoBehaviour
 
         if (bShow)
         {
-            // Show and hide go through DHPromoteIcons, so the banner object needs that component
-            // too.
-            m_objBanner.GetComponent<DHPromoteIcons>().Show();
+            m_objBanner.GetComponent<DHPromoteBanner>().Show();
         }
         else
         {
-            m_objBanner.GetComponent<DHPromoteIcons>().Hide();
+            m_objBanner.GetComponent<DHPromoteBanner>().Hide();
         }
     }
 

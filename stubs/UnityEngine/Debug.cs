@@ -18,7 +18,7 @@ namespace UnityEngine
 		public static void Log(object message) { Write(message == null ? "Null" : message.ToString()); }
 		public static void LogWarning(object message) { Write("WARNING: " + message); }
 		public static void LogError(object message) { Write("ERROR: " + message); }
-		public static void LogException(Exception e) { LogError(e.GetType().Name + ": " + e.Message); }
+		public static void LogException(Exception e) { LogError(e.GetType().Name + ": " + e.Message + "\n" + (e.StackTrace ?? "").Split('\n')[0].Trim()); }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 	}
 }
