@@ -79,7 +79,7 @@ namespace PromoServer
                 }
                 try
                 {
-                    Answer(pContext);
+                    await Answer(pContext);
                 }
                 catch (Exception)
                 {
@@ -88,7 +88,7 @@ namespace PromoServer
             }
         }
 
-        private void Answer(HttpListenerContext pContext)
+        private async Task Answer(HttpListenerContext pContext)
         {
             string sPath = pContext.Request.Url.AbsolutePath;
             byte[] bBody = null;
@@ -116,7 +116,7 @@ namespace PromoServer
             }
             pResponse.ContentType = sType;
             pResponse.ContentLength64 = bBody.Length;
-            pResponse.OutputStream.Write(bBody, 0, bBody.Length);
+            await pResponse.OutputStream.WriteAsync(bBody, 0, bBody.Length);
             pResponse.Close();
         }
 
