@@ -29,11 +29,13 @@ public class MoveCamera : MonoBehaviour {
         
         if( m_blsAllowMove ){
             
-            // MoveTowards never overshoots and ends exactly on the target, so the equality check
-            // fires.
+            // MoveTowards never overshoots, but the equality check is approximate and can fire a hair
+            // short of the target, so the camera is put exactly on it: the swipe checks need that.
             transform.position = Vector3.MoveTowards( transform.position, m_vNewPoision, Time.deltaTime * m_flSpeedToMoveCamrera );
             
             if( transform.position == m_vNewPoision ){
+
+                transform.position = m_vNewPoision;
 
                 m_blsAllowMove = false;
 

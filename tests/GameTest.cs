@@ -52,7 +52,7 @@ public abstract class GameTest : IDisposable
         {
             if (pCondition()) return true;
             Engine.Step();
-            if (i % 30 == 0 && pWatch.ElapsedMilliseconds < 10000) Thread.Sleep(1);
+            if (pWatch.ElapsedMilliseconds < 10000) Thread.Sleep(1);
         }
         return pCondition();
     }
