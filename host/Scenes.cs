@@ -258,7 +258,6 @@ public static class Scenes
     static void Base(GameObject pLevel, int nIndex, float x, float y)
     {
         GameObject g = SpriteObj("PlayerPosition_" + nIndex, pLevel.transform, x, y);
-        g.transform.localPosition = new Vector3(x, y, -1f);
         Circle(g, 0.6f);
         g.AddComponent<ThePlayerPositionControl>().m_nPosIndex = nIndex;
     }
