@@ -117,6 +117,7 @@ public static class GameHost
         {
             string sText = g.GetComponent<Text>()?.text ?? g.GetComponent<TextMesh>()?.text ?? g.GetComponent<TMPro.TextMeshPro>()?.text;
             if (sText != null) pOut.Append("Text ").Append(g.name).Append(": ").Append(sText).Append('\n');
+            if (g.GetComponent<Button>() is Button pButton && pButton.isActiveAndEnabled) pOut.Append("Button ").Append(g.name).Append('\n');
             Renderer pRenderer = g.GetComponent<Renderer>();
             if (pRenderer == null || !pRenderer.enabled || pCam == null) continue;
             string sArt = (pRenderer as SpriteRenderer)?.sprite?.name ?? pRenderer.material?.name;
