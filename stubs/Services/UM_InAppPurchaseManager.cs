@@ -42,9 +42,4 @@ public class UM_InAppPurchaseManager : SA_Singleton<UM_InAppPurchaseManager>
     {
         m_setPurchased.Add(sId);
     }
-
-    public static void ClearPurchasesForTest()
-    {
-        m_setPurchased.Clear();
-    }
 }
