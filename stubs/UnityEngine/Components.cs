@@ -23,7 +23,6 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public Material material;
-        public Material sharedMaterial { get { return material; } set { material = value; } }
     }
 
     public class SpriteRenderer : Renderer
@@ -44,8 +43,6 @@ namespace UnityEngine
         public bool mute;
         public bool loop;
         public AudioClip clip;
-        public bool playOnAwake;
-        public float volume = 1f;
         public bool isPlaying { get; private set; }
         /// <summary>The last clip played with PlayOneShot.</summary>
         public AudioClip m_pLastOneShot;
@@ -72,7 +69,6 @@ namespace UnityEngine.UI
     public class Text : Graphic
     {
         public string text = "";
-        public int fontSize = 14;
     }
 
     public class Image : Graphic
@@ -84,15 +80,12 @@ namespace UnityEngine.UI
     {
         public class ButtonClickedEvent : UnityEvent { }
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
-        public bool interactable = true;
         public bool IsActive() { return isActiveAndEnabled; }
     }
 
     public class Slider : Behaviour
     {
         public float value;
-        public float minValue;
-        public float maxValue = 1f;
         public bool IsActive() { return isActiveAndEnabled; }
     }
 

@@ -398,7 +398,6 @@ namespace UnityEngine
         public static float deltaTime = 1f / 60f;
         public static float time;
         public static int frameCount;
-        public static float timeScale = 1f;
     }
 
     public static class Screen
@@ -434,7 +433,6 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button) { return button == 0 && s_bUp; }
         public static bool GetMouseButton(int button) { return button == 0 && s_bWasHeld; }
         public static bool GetKeyDown(KeyCode key) { return s_setKeysThisFrame.Contains(key); }
-        public static bool GetKey(KeyCode key) { return s_setKeysThisFrame.Contains(key); }
     }
 
     public class Camera : Behaviour

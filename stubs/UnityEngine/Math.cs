@@ -66,7 +66,6 @@ namespace UnityEngine
 		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
 		public float magnitude { get { return MathF.Sqrt(sqrMagnitude); } }
 		public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
-		public void Normalize() { this = normalized; }
 
 		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
 		public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
@@ -146,27 +145,6 @@ namespace UnityEngine
 		}
 		public static Quaternion Inverse(Quaternion q) { return N.Quaternion.Inverse(q); }
 
-		public Vector3 eulerAngles
-		{
-			get
-			{
-				float m12 = 2 * (y * z - w * x);
-				float ex = MathF.Asin(Mathf.Clamp(-m12, -1, 1)), ey, ez;
-				if (MathF.Abs(m12) < 0.99999f)
-				{
-					ey = MathF.Atan2(2 * (x * z + w * y), 1 - 2 * (x * x + y * y));
-					ez = MathF.Atan2(2 * (x * y + w * z), 1 - 2 * (x * x + z * z));
-				}
-				else
-				{
-					ey = MathF.Atan2(-2 * (x * z - w * y), 1 - 2 * (y * y + z * z));
-					ez = 0;
-				}
-				return new Vector3(Wrap(ex * Mathf.Rad2Deg), Wrap(ey * Mathf.Rad2Deg), Wrap(ez * Mathf.Rad2Deg));
-			}
-		}
-		static float Wrap(float a) { a %= 360; return a < 0 ? a + 360 : a; }
-
 		public static Quaternion operator *(Quaternion a, Quaternion b) { return (N.Quaternion)a * (N.Quaternion)b; }
 		public static Vector3 operator *(Quaternion q, Vector3 v) { return N.Vector3.Transform(v, q); }
 
@@ -184,7 +162,6 @@ namespace UnityEngine
 		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f); } }
 		public static Color red { get { return new Color(1, 0, 0); } }
 		public static Color black { get { return new Color(0, 0, 0); } }
-		public static Color clear { get { return new Color(0, 0, 0, 0); } }
 
 		public static bool operator ==(Color p, Color q)
 		{
@@ -207,7 +184,6 @@ namespace UnityEngine
 
 	public static class Mathf
 	{
-		public const float PI = MathF.PI;
 		public const float Deg2Rad = MathF.PI / 180f;
 		public const float Rad2Deg = 180f / MathF.PI;
 
@@ -221,15 +197,6 @@ namespace UnityEngine
 		public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
 		public static float Clamp01(float v) { return Clamp(v, 0, 1); }
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
-		public static float Sqrt(float f) { return MathF.Sqrt(f); }
-		public static float Sin(float f) { return MathF.Sin(f); }
-		public static float Cos(float f) { return MathF.Cos(f); }
-		public static float Atan2(float y, float x) { return MathF.Atan2(y, x); }
-		public static bool Approximately(float a, float b)
-		{
-			return MathF.Abs(b - a) < Max(1e-6f * Max(MathF.Abs(a), MathF.Abs(b)), float.Epsilon * 8);
-		}
 		public static int RoundToInt(float f) { return (int)Math.Round(f); }
-		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
 	}
 }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Mouse0 = 323 }
+	public enum KeyCode { None = 0, Escape = 27, Space = 32 }
 
 	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 
@@ -36,8 +36,6 @@ namespace UnityEngine.Events
 		readonly List<UnityAction> m_listeners = new List<UnityAction>();
 
 		public void AddListener(UnityAction call) { m_listeners.Add(call); }
-		public void RemoveListener(UnityAction call) { m_listeners.Remove(call); }
-		public void RemoveAllListeners() { m_listeners.Clear(); }
 
 		// Each listener runs in order; an exception is logged and the next one still runs.
 		public void Invoke()

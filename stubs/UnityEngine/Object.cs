@@ -80,8 +80,6 @@ namespace UnityEngine
             else foreach (Behaviour b in listBefore) Engine.Send(b, "OnDisable");
         }
 
-        public bool CompareTag(string t) { return tag == t; }
-
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type t)
         {
@@ -98,7 +96,6 @@ namespace UnityEngine
             foreach (Component c in m_listComponents) if (t.IsInstanceOfType(c) && !c.m_bDestroyed) return c;
             return null;
         }
-        public T[] GetComponents<T>() { return m_listComponents.Where(c => c is T && !c.m_bDestroyed).Cast<T>().ToArray(); }
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
             if (!includeInactive && !activeInHierarchy) return default(T);
@@ -120,10 +117,6 @@ namespace UnityEngine
         {
             return Engine.LiveObjects.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
         }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return Engine.LiveObjects.Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
-        }
     }
 
     public class Component : Object
@@ -133,10 +126,8 @@ namespace UnityEngine
         public Transform transform { get { return m_pGameObject.transform; } }
         public string tag { get { return m_pGameObject.tag; } set { m_pGameObject.tag = value; } }
         public new string name { get { return m_pGameObject.name; } set { m_pGameObject.name = value; } }
-        public bool CompareTag(string t) { return m_pGameObject.tag == t; }
         public T GetComponent<T>() { return m_pGameObject.GetComponent<T>(); }
         public Component GetComponent(Type t) { return m_pGameObject.GetComponent(t); }
-        public T[] GetComponents<T>() { return m_pGameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return m_pGameObject.GetComponentInChildren<T>(includeInactive); }
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
     }
@@ -164,14 +155,12 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartRoutine(this, routine); }
         public void StopCoroutine(IEnumerator routine) { Engine.StopRoutines(this, routine); }
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.m_bDone = true; }
-        public void StopAllCoroutines() { Engine.StopRoutines(this, null); }
         public void Invoke(string methodName, float time) { Engine.StartRoutine(this, InvokeLater(methodName, time)); }
         IEnumerator InvokeLater(string methodName, float time)
         {
             yield return new WaitForSeconds(time);
             Engine.Send(this, methodName);
         }
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class YieldInstruction { }
@@ -213,11 +202,8 @@ namespace UnityEngine
             set { localRotation = m_pParent == null ? value : Quaternion.Inverse(m_pParent.rotation) * value; }
         }
         public Vector3 lossyScale { get { return m_pParent == null ? localScale : Vector3.Scale(m_pParent.lossyScale, localScale); } }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
         public Vector3 right { get { return rotation * Vector3.right; } set { rotation = Quaternion.FromToRotation(Vector3.right, value); } }
         public Vector3 up { get { return rotation * Vector3.up; } set { rotation = Quaternion.FromToRotation(Vector3.up, value); } }
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -259,8 +245,6 @@ namespace UnityEngine
             return m_listChildren.FirstOrDefault(c => !c.m_bDestroyed && c.gameObject.name == n);
         }
         public Transform FindChild(string n) { return Find(n); }
-        public void Translate(Vector3 v) { position += v; }
-        public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers); }
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
         {
             Quaternion q = Quaternion.AngleAxis(angle, axis);
@@ -271,7 +255,5 @@ namespace UnityEngine
 
     public class RectTransform : Transform
     {
-        public Vector2 anchoredPosition;
-        public Vector2 sizeDelta;
     }
 }

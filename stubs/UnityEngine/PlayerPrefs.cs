@@ -49,23 +49,6 @@ namespace UnityEngine
 		}
 		public static void SetInt(string key, int value) { Data[key] = value.ToString(CultureInfo.InvariantCulture); }
 
-		public static float GetFloat(string key, float defaultValue = 0)
-		{
-			string s; float v;
-			return Data.TryGetValue(key, out s) && float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out v) ? v : defaultValue;
-		}
-		public static void SetFloat(string key, float value) { Data[key] = value.ToString("R", CultureInfo.InvariantCulture); }
-
-		public static string GetString(string key, string defaultValue = "")
-		{
-			string s;
-			return Data.TryGetValue(key, out s) ? s : defaultValue;
-		}
-		public static void SetString(string key, string value) { Data[key] = value; }
-
-		public static bool HasKey(string key) { return Data.ContainsKey(key); }
-		public static void DeleteAll() { Data.Clear(); }
-
 		public static void Save()
 		{
 			Dictionary<string, string> data = Data;
