@@ -13,8 +13,9 @@ public class PlayerControl : MonoBehaviour
 	public Transform	m_vGoalPosition;
 	public Animator		m_aniPlayerAnimator;
 
-	public Vector3		m_vCurrentBallOffset = new Vector3(0, 0.6f, 0);	//mouth
-	public Vector3		m_vNextBallOffset = new Vector3(0, -0.3f, 0);		//behind
+	//just behind the base in depth, so a tap on the base reaches the base and not a ready ball
+	public Vector3		m_vCurrentBallOffset = new Vector3(0, 0.6f, 0.1f);	//mouth
+	public Vector3		m_vNextBallOffset = new Vector3(0, -0.3f, 0.1f);	//behind
 
 	public bool			m_bMouseTouchOnBase;
 	public int			m_nPosIndex;

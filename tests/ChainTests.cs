@@ -124,6 +124,10 @@ public class ChainTests : GameTest
         TapBase();
         Assert.Same(pB, Ready());
         Assert.Contains("Sprite BallRender (400, 336) Ball_" + pB.m_eColor, Screen());
+        Tap(400, 300);
+        Assert.Same(pA, Ready());
+        Assert.Same(pB, Ready(true));
+        Tap(400, 300);
         Shoot(new Vector3(-3.45f, 0f));
         Assert.Contains("Sprite Frog (220, 300) Frog", Screen());
         Assert.Same(pB, Ready());
