@@ -304,8 +304,9 @@ public class GamePlayManager : MonoBehaviour
 	{
 		//Kiểm tra số sao thu được ở level hiện tại có lớn hơn số sao để mở khóa world mới không?
 		int nTotalStar = Menu.m_TheWorld[TheGameModes.global_iIndexOfWorld - 1].f_TotalStar();
-		// The current world's stars against the next world's threshold, strictly greater.
-		if(nTotalStar > Menu.m_arrStarToUnlockWorld[TheGameModes.global_iIndexOfWorld])
+		// The current world's stars against the next world's threshold, strictly greater; the last
+		// world has no next world, so it always goes on to the next level.
+		if(TheGameModes.global_iIndexOfWorld < Menu.m_arrStarToUnlockWorld.Length && nTotalStar > Menu.m_arrStarToUnlockWorld[TheGameModes.global_iIndexOfWorld])
 		{ 
 			m_objMenuWin.SetActive(false);	
 			ShowPopUpNewWorld();

@@ -235,6 +235,19 @@ public class EndStateTests : GameTest
         Click("ButtonHomeClassic");
         Wait(1f);
         Assert.Equal("Menu", Engine.SceneName);
+
+        // World 4, the last, has no next world to unlock: Continue goes on to level 2.
+        for (int i = 1; i <= 3; i++)
+            new XDocument(new XElement("Data", new[] { 0, 3 }.Select(n => new XElement("List", Enumerable.Range(0, 45).Select(_ => new XElement("Item", n))))))
+                .Save(Path.Combine(m_sDataPath, "UserData_World_" + i + ".xml"));
+        Restart();
+        PlayArcade(4, 1);
+        ClearLevel();
+        Await("MenuWin");
+        Click("ButtonContinue");
+        Wait(1.5f);
+        Assert.False(Shown("MenuWin"));
+        Assert.Contains("Text TextLevel: 2", Screen());
     }
 
     [Fact]
