@@ -69,6 +69,17 @@ public class EndStateTests : GameTest
         Assert.Equal(GameState.PrepareWin, M.m_eGameState);
     }
 
+    /// <summary>Clears the level; Continue on the win menu then leads to level 2.</summary>
+    static void WinAndContinueToLevel2()
+    {
+        ClearLevel();
+        Await("MenuWin");
+        Click("ButtonContinue");
+        Wait(1.5f);
+        Assert.False(Shown("MenuWin"));
+        Assert.Contains("Text TextLevel: 2", Screen());
+    }
+
     /// <summary>Lets the chain reach the hole and turns the revive down.</summary>
     static void LoseRound(string sMenu)
     {
@@ -210,12 +221,7 @@ public class EndStateTests : GameTest
         Click("ButtonReplayWin");
         Assert.False(Shown("MenuWin"));
         Assert.Contains("Text TextScore: 0", Screen());
-        ClearLevel();
-        Await("MenuWin");
-        Click("ButtonContinue");
-        Wait(1.5f);
-        Assert.False(Shown("MenuWin"));
-        Assert.Contains("Text TextLevel: 2", Screen());
+        WinAndContinueToLevel2();
         ClearLevel();
         Await("MenuWin");
         Click("ButtonHomeWin");
@@ -242,12 +248,7 @@ public class EndStateTests : GameTest
                 .Save(Path.Combine(m_sDataPath, "UserData_World_" + i + ".xml"));
         Restart();
         PlayArcade(4, 1);
-        ClearLevel();
-        Await("MenuWin");
-        Click("ButtonContinue");
-        Wait(1.5f);
-        Assert.False(Shown("MenuWin"));
-        Assert.Contains("Text TextLevel: 2", Screen());
+        WinAndContinueToLevel2();
     }
 
     [Fact]
