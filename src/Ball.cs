@@ -56,7 +56,7 @@ public class Ball : MonoBehaviour {
 	}
 
     void F_SetBall() {
-        int rStart = UnityEngine.Random.Range(0, m_ArrSpriteOfBall.Length - 1);
+        int rStart = UnityEngine.Random.Range(0, m_ArrSpriteOfBall.Length);
         m_iIndex = rStart;
         GetComponent<SpriteRenderer>().sprite = m_ArrSpriteOfBall[rStart];
     }
@@ -127,7 +127,10 @@ public class Ball : MonoBehaviour {
 
         if (this.gameObject.tag == "isBullet" && other.gameObject.tag == "isBall") {
             Debug.Log("LALA");
-            transform.position = (m_Gameplay.g_ListPath[m_Gameplay.g_ListBall.IndexOf(other.gameObject)].transform.position + m_Gameplay.g_ListBall[m_Gameplay.g_ListBall.IndexOf(other.gameObject) - 1].transform.position)/2;
+            // The front ball (index 0) has no ball ahead of it, and a joined bullet is not in the
+            // list; the bullet then takes the hit ball's position.
+            int nIndex = m_Gameplay.g_ListBall.IndexOf(other.gameObject);
+            transform.position = nIndex > 0 ? (m_Gameplay.g_ListPath[nIndex].transform.position + m_Gameplay.g_ListBall[nIndex - 1].transform.position)/2 : other.transform.position;
             this.gameObject.tag = "isBall";
             GetComponent<CircleCollider2D>().isTrigger = false;
             this.GetComponent < Ball >().bl_Bulllet = false;

@@ -170,7 +170,9 @@ public class DHCrossPromotion : MonoBehaviour
         WWW www = new WWW(m_sHostUrl + m_sGetAppList);
         yield return www;
         Debug.Log("DHCrossPromotion: New app list data - " + www.text);
-        this.SaveCachedFile(www.text, m_sAppListCachedFilePath);
+        // A failed request keeps the cached list.
+        if (string.IsNullOrEmpty(www.error))
+            this.SaveCachedFile(www.text, m_sAppListCachedFilePath);
     }
 
     /// <summary>
@@ -186,6 +188,12 @@ public class DHCrossPromotion : MonoBehaviour
         WWW www = new WWW(strRequestLink);
         yield return www;
         Debug.Log("DHCrossPromotion: New banner data - " + www.text);
+        // A failed request keeps the cache and falls back to the built-in data.
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            LoadPromoteData(m_sDefaultFilePath);
+            yield break;
+        }
         SaveCachedFile(www.text, m_sCachedFilePath);
         LoadData(www.text);
     }
@@ -201,6 +209,12 @@ public class DHCrossPromotion : MonoBehaviour
         WWW www = new WWW(strRequestLink);
         yield return www;
         Debug.Log("DHCrossPromotion: New data - " + www.text);
+        // A failed request keeps the cache and falls back to the built-in data.
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            LoadPromoteData(m_sDefaultFilePath);
+            yield break;
+        }
         this.SaveCachedFile(www.text, m_sCachedFilePath);
         this.LoadData(www.text);
     }
@@ -250,7 +264,9 @@ public class DHCrossPromotion : MonoBehaviour
     {
         var www = new WWW(sLink);
         yield return www;
-        DownloadedCallBack(pDHApp, www.texture, eImgType);
+        // A failed download leaves the sprite null, as an empty link does.
+        if (string.IsNullOrEmpty(www.error))
+            DownloadedCallBack(pDHApp, www.texture, eImgType);
     }
 
     /// <summary>

@@ -92,7 +92,7 @@ public class DHPromoteIcons : MonoBehaviour
             {
                 Debug.Log("DHPromoteBanner: Banner reloaded!");
                 m_fTimer = 0.0f;
-                m_bIsLoadedInfo = false;
+                ReloadPromoteIconButtons(m_nRequestAppID);
             }
         }
 

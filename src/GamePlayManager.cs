@@ -402,9 +402,9 @@ public class GamePlayManager : MonoBehaviour
 				}
 				m_fRollBackSpeed = TheEffectConfig.M_FBALL_ROLLBACK_SPEED;
 				m_fRotationSpeed = TheEffectConfig.M_FBALL_ROTATION_ROLLBACK_SPEED;
-				// The front ball's distance is kept as the rollback start, so at least one ball
-				// must be in the list.
-				m_fOldPathLenght = m_listBalls[0].m_fDistance;
+				// The front ball's distance is kept as the rollback start; with the track emptied
+				// by the eat that set this effect, the start is 0.
+				m_fOldPathLenght = m_listBalls.Count > 0 ? m_listBalls[0].m_fDistance : 0;
 				break;
 			case GameEffect.Slowdown:
 				TheMusicAndSoundManager.s_TheSoundManager.SoundSlowDown();

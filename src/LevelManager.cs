@@ -273,8 +273,9 @@ public class LevelManager : MonoBehaviour {
         return scoreTaget;
     }
     /// <summary>
-    /// Above 50% and up to 70% of target gives 1 star, above 70% and up to 83% gives 2, and any
-    /// other score gives 3. For a target of 10000, 6000 earns 1, 8000 earns 2 and 9000 earns 3.
+    /// Above 50% and up to 70% of target gives 1 star, above 70% and up to 83% gives 2, above 83%
+    /// gives 3, and 50% or less gives none. For a target of 10000, 6000 earns 1, 8000 earns 2 and
+    /// 9000 earns 3.
     /// </summary>
     public int F_CalStarForThisLevel(int pScore, int pTaget){
         
@@ -286,7 +287,7 @@ public class LevelManager : MonoBehaviour {
         }else if(pScore <= pTaget * TheEffectConfig.M_FPERCENT_GET_3_STAR && pScore > pTaget * TheEffectConfig.M_FPERCENT_GET_2_STAR){
             iStarForThisLevel = 2;
         }
-        else{
+        else if(pScore > pTaget * TheEffectConfig.M_FPERCENT_GET_3_STAR){
             iStarForThisLevel = 3;
         }
         

@@ -18,6 +18,8 @@ public class UserStorage : MonoBehaviour
         if (m_instance == null)
         {
             m_instance = this;
+            // Loaded here, since Player.Start may run before this object's Start and copies it.
+            LoadData();
         }
         else if (m_instance != this)
         {

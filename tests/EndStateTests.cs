@@ -262,13 +262,17 @@ public class EndStateTests : GameTest
         Assert.Contains("Sprite Ball(Clone)", Screen());
         GameObject objBall = pCode.g_ListBall[0];
         int nReached = 0;
+        System.Collections.Generic.HashSet<int> setSprites = new System.Collections.Generic.HashSet<int>();
         Assert.True(WaitUntil(() =>
         {
+            foreach (GameObject g in pCode.g_ListBall) if (g) setSprites.Add(g.GetComponent<Ball>().m_iIndex);
             if (!objBall) return true;
             if (objBall.transform.position == arrPoints[nReached]) nReached++;
             return false;
         }, 40));
         Assert.Equal(7, nReached);
+        // The last of the six sprites is drawn too.
+        Assert.Contains(5, setSprites);
         Assert.Equal(15f, pCode.g_flSpeedBallForward);
         Assert.True(WaitUntil(() => pCode.g_ListBall.All(g => !g), 40));
         Assert.Equal(10, pCode.g_ListBall.Count);

@@ -138,6 +138,20 @@ public class MenuTests : GameTest
         Assert.Equal(3, Engine.LiveObjects.Count(g => g.name == "AppContent(Clone)"));
         GameHost.Execute("key Escape");
         Assert.Null(Find("PromoListApps"));
+
+        // A failed request keeps the cached reply and falls back to the built-in list, which is empty.
+        string sCachePath = System.IO.Path.Combine(m_sDataPath, "DHCPCached.json");
+        string sCache = System.IO.File.ReadAllText(sCachePath);
+        string sUrl = GameHost.PromoUrl;
+        GameHost.PromoUrl = sUrl + "missing/";
+        try
+        {
+            Restart();
+            Assert.True(WaitUntil(() => DHCrossPromotion.Instance.m_bIsDataReady));
+        }
+        finally { GameHost.PromoUrl = sUrl; }
+        Assert.True(DHCrossPromotion.Instance.m_bIsEmptyData);
+        Assert.Equal(sCache, System.IO.File.ReadAllText(sCachePath));
     }
 
     [Fact]
@@ -178,6 +192,8 @@ public class MenuTests : GameTest
         Assert.Equal("Menu", Engine.SceneName);
 
         Restart();
+        // The player has the stored best score from the menu on, whichever Start runs first.
+        Assert.Equal(nScore, Player.Instance.m_nBestScore);
         PlayClassic();
         Assert.Contains("Text TextScoreClassic: 0", Screen());
         Assert.Contains("Text TextBestScoreClassic: " + nScore, Screen());

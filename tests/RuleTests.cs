@@ -95,6 +95,13 @@ public class RuleTests : GameTest
         Assert.StartsWith("OGO", Colours());
         Assert.Equal("0-" + (n - 10) + " Rolling", Groups());
         Assert.Equal(n - 9, g.m_listBalls.Count);
+
+        // Eating every ball left, a go-back ball among them, starts the rollback on an empty track.
+        foreach (ZumaBall pBall in g.m_listBalls) pBall.SetColor(BallColor.Red);
+        g.m_listBalls[1].SetSkill(BallType.GoBack);
+        g.CheckCanCollect(g.m_listBalls[0]);
+        Assert.Empty(g.m_listBalls);
+        Assert.Equal(GameEffect.RollBack, g.m_eGameEffect);
     }
 
     [Fact]
@@ -102,7 +109,7 @@ public class RuleTests : GameTest
     {
         PlayClassic();
         LevelManager pLevel = LevelManager.Instance;
-        Assert.Equal(new[] { 1, 1, 2, 2, 3 }, new[] { 5001, 7000, 7001, 8300, 8301 }.Select(s => pLevel.F_CalStarForThisLevel(s, 10000)));
+        Assert.Equal(new[] { 0, 0, 1, 1, 2, 2, 3 }, new[] { 0, 5000, 5001, 7000, 7001, 8300, 8301 }.Select(s => pLevel.F_CalStarForThisLevel(s, 10000)));
 
         // Classic level 45 is the last with data; later levels add 30 balls each.
         int[] arrCounts = new[] { 45, 46, 47 }.Select(nLevel =>
