@@ -31,7 +31,6 @@ public class UserStorage : MonoBehaviour
     void Start()
     {
         DontDestroyOnLoad(gameObject);
-        LoadData();
     }
 
     public void LoadData()
