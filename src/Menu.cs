@@ -80,7 +80,7 @@ public class Menu : MonoBehaviour
 		TheGameModes.s_iGameMode = 0;
 		Debug.Log("MODE: CLASSIC");
 		//Load Data Setting Path for FrameWork
-		TheDataPathManager.Unit();
+		TheDataPathManager.Init();
 		//----------
 		if (s_blsLoadedData == false)
 		{

@@ -9,7 +9,7 @@ public class TheDataPathManager
     public static string[] s_StrLevelDesignPath_World = new string[4];
     public static string[] s_strUserDataPath_World = new string[4];
 
-    public static void Unit()
+    public static void Init()
     {
         s_StrLevelDesignPath_Classic = F_Path("LevelDesign_Classic");
         for (int i = 0; i < 4; i++)
