@@ -43,7 +43,7 @@ public class DHPromoteListApps : MonoBehaviour
         for (int i = 0; i < DHCrossPromotion.Instance.m_listPromoteApps.Count; i++)
         {
             DHApp pDHApp = DHCrossPromotion.Instance.m_listPromoteApps[i];
-            GameObject pItemApp = (GameObject)Instantiate(m_prefabAppContentVertical);
+            GameObject pItemApp = Instantiate(m_prefabAppContentVertical);
             pItemApp.GetComponent<DHAppContent>().SetDHApp(pDHApp);
             // Passing false keeps the prefab's local layout values instead of its world position.
             pItemApp.transform.SetParent(this.m_pScrollRectAppList.content.transform, false);

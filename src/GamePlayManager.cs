@@ -96,7 +96,7 @@ public class GamePlayManager : MonoBehaviour
 	{
 		// A second manager in the scene destroys its own GameObject.
 		if(m_instance == null)
-			m_instance = this as GamePlayManager;
+			m_instance = this;
 		else if(m_instance != this)
 			Destroy(gameObject);
 	}
@@ -277,8 +277,8 @@ public class GamePlayManager : MonoBehaviour
 	private IEnumerator ShowNewLevelTextDelayTime(float fTime)
 	{
 		yield return new WaitForSeconds(fTime);
-		GameObject objEffectNewLevel = Instantiate(m_prefEffectNewLevel)as GameObject;
-		objEffectNewLevel.GetComponent<EffectNewLevel>().SetNumberOfLevel((int)Player.Instance.m_nCurrentLevel);
+		GameObject objEffectNewLevel = Instantiate(m_prefEffectNewLevel);
+		objEffectNewLevel.GetComponent<EffectNewLevel>().SetNumberOfLevel(Player.Instance.m_nCurrentLevel);
 	}
 
 	/// <summary>
@@ -606,7 +606,7 @@ public class GamePlayManager : MonoBehaviour
 		yield return new WaitForSeconds(fTime);
 
 		Vector3 vPos = m_pSpline.InterpolateByDistanceFast(fDistance);
-		GameObject objFlame = (GameObject)Instantiate(m_objPrefabFlame, vPos, Quaternion.identity);
+		GameObject objFlame = Instantiate(m_objPrefabFlame, vPos, Quaternion.identity);
         m_listFlameEffects.Add(objFlame);
 		
 		//Ui ball col
@@ -640,7 +640,7 @@ public class GamePlayManager : MonoBehaviour
 		
 		//Create ball
 		Vector3 vInitPos 			= m_pSpline.InterpolateByDistanceFast(0);
-		GameObject objBall 			= (GameObject)Instantiate(m_prefabZumaBall, Vector2.zero, Quaternion.identity);
+		GameObject objBall 			= Instantiate(m_prefabZumaBall, Vector2.zero, Quaternion.identity);
 		m_listBalls.Add(objBall.GetComponent<ZumaBall>());
 		//Load ball info
 	    objBall.transform.SetParent(m_objZumaBallsContainer.transform);
@@ -1505,7 +1505,7 @@ public class GamePlayManager : MonoBehaviour
 		{
 			yield return new WaitForSeconds(0.1f);
 			Vector2 _pos = (Vector2)m_pSpline.InterpolateByDistance(0.85f * m_pSpline.Length + i * 1f);
-			GameObject _light = Instantiate(m_objDangerLight, _pos , Quaternion.identity) as GameObject;
+			GameObject _light = Instantiate(m_objDangerLight, _pos , Quaternion.identity);
 			m_listWarningLights.Add(_light);
 		}
 	}

@@ -68,7 +68,7 @@ public class Gameplay : MonoBehaviour {
     
     void Ball()
     {
-        GameObject obj = Instantiate(m_objBall, m_TranBorn.position, Quaternion.identity) as GameObject;
+        GameObject obj = Instantiate(m_objBall, m_TranBorn.position, Quaternion.identity);
         g_ListBall.Add(obj);
         m_iCountBal++;
         // Each ball closes the gate, so at most one spawns per frame, and F_Reborn reopens it

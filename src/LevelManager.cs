@@ -108,7 +108,7 @@ public class LevelManager : MonoBehaviour {
                 m_bResetThisLevel   = false;
             }
 
-            m_objInsLevelPrefab     = (GameObject)Instantiate( m_objLevelPrefab, Vector3.zero, Quaternion.identity );
+            m_objInsLevelPrefab     = Instantiate( m_objLevelPrefab, Vector3.zero, Quaternion.identity );
 
             m_objInsLevelPrefab.transform.SetParent(transform);
 
@@ -135,7 +135,7 @@ public class LevelManager : MonoBehaviour {
                 
                 m_objSupporterContainer.transform.position = l_transformSupporterPosition.position;
                 
-                m_objSupporter = (GameObject)Instantiate( m_prefabSupporter, Vector3.zero, Quaternion.identity );
+                m_objSupporter = Instantiate( m_prefabSupporter, Vector3.zero, Quaternion.identity );
                 
                 m_objSupporter.transform.SetParent(m_objSupporterContainer.transform);
                 
@@ -159,7 +159,7 @@ public class LevelManager : MonoBehaviour {
 
             GameObject l_objLevelPrefab = Resources.Load<GameObject>("Data/LevelPrefabs/World_" + m_iIndexOfWorld + "/Level_" + m_iIndexOfLevel);
 
-            m_objInsLevelPrefab         = (GameObject)Instantiate( l_objLevelPrefab, Vector3.zero, Quaternion.identity );
+            m_objInsLevelPrefab         = Instantiate( l_objLevelPrefab, Vector3.zero, Quaternion.identity );
 
             m_objInsLevelPrefab.transform.SetParent(transform);
 
@@ -184,7 +184,7 @@ public class LevelManager : MonoBehaviour {
                 
                 m_objSupporterContainer.transform.position = l_m_transformSupporterPosition.position;
                 
-                m_objSupporter          = (GameObject)Instantiate( m_prefabSupporter, Vector3.zero, Quaternion.identity );
+                m_objSupporter          = Instantiate( m_prefabSupporter, Vector3.zero, Quaternion.identity );
                 
                 m_objSupporter.transform.SetParent(m_objSupporterContainer.transform);
                 

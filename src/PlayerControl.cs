@@ -192,7 +192,7 @@ public class PlayerControl : MonoBehaviour
 
 	void ShootBolt(GameObject prefab, string sTag, Vector3 vDir)
 	{
-		GameObject objBolt = (GameObject)Instantiate(prefab, m_pCurrentBall.transform.position, Quaternion.identity);
+		GameObject objBolt = Instantiate(prefab, m_pCurrentBall.transform.position, Quaternion.identity);
 		objBolt.tag = sTag;
 		objBolt.transform.up = vDir;
 	}

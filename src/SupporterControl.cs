@@ -41,7 +41,7 @@ public class SupporterControl : MonoBehaviour {
             return;
         m_fTimer = 0;
         m_nBulletCount--;
-        GameObject objBullet = (GameObject)Instantiate(m_prefabBullet, transform.position, Quaternion.identity);
+        GameObject objBullet = Instantiate(m_prefabBullet, transform.position, Quaternion.identity);
         objBullet.tag = "FrongBullet";
         m_listBullets.Add(objBullet);
         m_listTargets.Add(pTarget);
