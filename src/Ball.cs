@@ -133,7 +133,7 @@ public class Ball : MonoBehaviour {
             transform.position = nIndex > 0 ? (m_Gameplay.g_ListPath[nIndex].transform.position + m_Gameplay.g_ListBall[nIndex - 1].transform.position)/2 : other.transform.position;
             this.gameObject.tag = "isBall";
             GetComponent<CircleCollider2D>().isTrigger = false;
-            this.GetComponent < Ball >().bl_Bulllet = false;
+            bl_Bulllet = false;
 
             // The joined ball continues from the waypoint index of the ball it hit.
             m_iNumOfPath = other.gameObject.GetComponent<Ball>().m_iNumOfPath ;

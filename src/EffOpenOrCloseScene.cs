@@ -9,7 +9,7 @@ public class EffOpenOrCloseScene : MonoBehaviour {
     void Start()
     {
         // Instance is set only when Start runs, so it is null for anything that reads it earlier.
-        Instance = GetComponent<EffOpenOrCloseScene>();
+        Instance = this;
         DontDestroyOnLoad(gameObject);
         m_aniControl = GetComponent<Animator>();
     }

@@ -1534,7 +1534,7 @@ public class GamePlayManager : MonoBehaviour
 	{
 		for(int i = 0; i <= m_listBalls.Count - 1;i++)
 		{
-			ZumaBall pZumaBallEat 		= m_listBalls[i].GetComponent<ZumaBall>();
+			ZumaBall pZumaBallEat 		= m_listBalls[i];
 			if(pZumaBallEat.m_eColor == (BallColor)pIdBall)
 			{
 				CheckCanCollect(m_listBalls[i], 0);

@@ -49,7 +49,7 @@ public class LevelSelection : MonoBehaviour {
         m_blsAllowChooseLevel = true;
 
         // Assigned in Start, not Awake, so other scripts must not read it before then.
-        Instance = GetComponent<LevelSelection>();
+        Instance = this;
 
         //  OPEN DOOR ANIMATION
         EffOpenOrCloseScene.Instance.F_OpenDoor();

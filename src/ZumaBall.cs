@@ -312,12 +312,12 @@ public class ZumaBall : MonoBehaviour
             if (pCollider.tag == "isThunder" && m_eStatus != BallStatus.Ready)
             {
                 PlayerControl.Instance.m_bIsThunderEatBall = true;
-                GamePlayManager.Instance.CheckCanCollect(GetComponent<ZumaBall>(), 0, true);
+                GamePlayManager.Instance.CheckCanCollect(this, 0, true);
                 
             }
             if (pCollider.tag == "isArrow" && m_eStatus != BallStatus.Ready)
             {
-                GamePlayManager.Instance.CheckCanCollect(GetComponent<ZumaBall>(), 0, true);
+                GamePlayManager.Instance.CheckCanCollect(this, 0, true);
                 
                 Destroy(pCollider.gameObject);
             }
@@ -326,7 +326,7 @@ public class ZumaBall : MonoBehaviour
                 m_eStatus != BallStatus.Fired)
             {
                 Destroy(pCollider.gameObject);
-                GamePlayManager.Instance.CheckCanCollect(GetComponent<ZumaBall>(), 0, true);
+                GamePlayManager.Instance.CheckCanCollect(this, 0, true);
                 
             }
         }
