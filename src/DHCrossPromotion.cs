@@ -115,7 +115,7 @@ public class DHCrossPromotion : MonoBehaviour
             sImgLink = jsonLvObject["img_feature"].ToString();
             if (!sImgLink.Equals(string.Empty))
             {
-                DownLoadImage(pApp, sImgLink.ToString(), GameImageType.Feature);
+                DownLoadImage(pApp, sImgLink, GameImageType.Feature);
             }
 
             sImgLink = jsonLvObject["img_interstitial_portrait"].ToString();
@@ -149,8 +149,7 @@ public class DHCrossPromotion : MonoBehaviour
 
         Debug.Log(txtAsset.text);
 
-        string sLvJsonString = txtAsset.text;
-        LoadData(sLvJsonString);
+        LoadData(txtAsset.text);
     }
 
     /// <summary>
@@ -182,7 +181,6 @@ public class DHCrossPromotion : MonoBehaviour
     IEnumerator GetPromoteData(int nCatID)
     {
         Debug.Log("DHCrossPromotion: Getting promote data by category id!");
-        WWWForm form = new WWWForm();
         string strRequestLink = m_sHostUrl + m_sGetAppList + "?cat_id=" + nCatID;
         Debug.Log("Link: " + strRequestLink);
         WWW www = new WWW(strRequestLink);

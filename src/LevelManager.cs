@@ -266,11 +266,7 @@ public class LevelManager : MonoBehaviour {
     }
     public int F_CalTagetScore(int pScoreForEachBall, int pTotalBallForThisLevel){
         
-        int scoreTaget = 0;
-        
-        scoreTaget = pScoreForEachBall * pTotalBallForThisLevel;
-        
-        return scoreTaget;
+        return pScoreForEachBall * pTotalBallForThisLevel;
     }
     /// <summary>
     /// Above 50% and up to 70% of target gives 1 star, above 70% and up to 83% gives 2, above 83%

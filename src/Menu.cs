@@ -333,14 +333,10 @@ public class Menu : MonoBehaviour
 		// events.
 		if (_popup.name == "ScreenWorldSelection")
 		{
-			AnalyticEventType eventClickPlaynow = AnalyticEventType.eventSelectMode;
-			string strMessage = string.Format(GameMode.Arcade.ToString());
-			GoogleAnalytics.SendEvent(eventClickPlaynow, strMessage);
+			GoogleAnalytics.SendEvent(AnalyticEventType.eventSelectMode, GameMode.Arcade.ToString());
 		} else if (_popup.name == "ScreenSetting")
 		{
-			AnalyticEventType eventClickPlaynow = AnalyticEventType.eventOpenSetting;
-			string strMessage = string.Format("");
-			GoogleAnalytics.SendEvent(eventClickPlaynow, strMessage);
+			GoogleAnalytics.SendEvent(AnalyticEventType.eventOpenSetting, string.Empty);
 		}
 		
 		TheMusicAndSoundManager.s_TheSoundManager.SoundButtonClick();
@@ -377,9 +373,7 @@ public class Menu : MonoBehaviour
 		if (_name == "Gameplay")
 		{
 			Player.Instance.ResetForClassic();
-			AnalyticEventType eventClickPlaynow = AnalyticEventType.eventSelectMode;
-			string strMessage = string.Format(GameMode.Classic.ToString());
-			GoogleAnalytics.SendEvent(eventClickPlaynow, strMessage);
+			GoogleAnalytics.SendEvent(AnalyticEventType.eventSelectMode, GameMode.Classic.ToString());
 		}
 		TheMusicAndSoundManager.s_TheSoundManager.SoundButtonClick();
 		EffOpenOrCloseScene.Instance.F_CloseDoor();

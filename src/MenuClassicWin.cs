@@ -49,15 +49,11 @@ public class MenuClassicWin : MonoBehaviour
             // only, others carry world and level.
             if (Player.Instance.m_eCurrentMode == GameMode.Classic)
             {
-                AnalyticEventType eventClickPlaynow = AnalyticEventType.eventReplayLevel;
-                string strMessage = string.Format((GameMode)Player.Instance.m_nCurrentWorld + ": Level {0}", Player.Instance.m_nCurrentLevel);
-                GoogleAnalytics.SendEvent(eventClickPlaynow, strMessage);
+                GoogleAnalytics.SendEvent(AnalyticEventType.eventReplayLevel, string.Format((GameMode)Player.Instance.m_nCurrentWorld + ": Level {0}", Player.Instance.m_nCurrentLevel));
             }
             else
             {
-                AnalyticEventType eventClickPlaynow = AnalyticEventType.eventReplayLevel;
-                string strMessage = string.Format((GameMode)Player.Instance.m_nCurrentWorld + ": World {0}, Level {1}", Player.Instance.m_nCurrentWorld, Player.Instance.m_nCurrentLevel);
-                GoogleAnalytics.SendEvent(eventClickPlaynow, strMessage);
+                GoogleAnalytics.SendEvent(AnalyticEventType.eventReplayLevel, string.Format((GameMode)Player.Instance.m_nCurrentWorld + ": World {0}, Level {1}", Player.Instance.m_nCurrentWorld, Player.Instance.m_nCurrentLevel));
             }
         }
         else if (pButton == m_pBtnHome)

@@ -1,4 +1,4 @@
-// Stand-in for Unity's API: WWW and WWWForm
+// Stand-in for Unity's API: WWW
 using System;
 using System.Net.Http;
 using System.Text;
@@ -46,10 +46,5 @@ namespace UnityEngine
 		}
 
 		static int BigEndian(byte[] b, int i) { return b[i] << 24 | b[i + 1] << 16 | b[i + 2] << 8 | b[i + 3]; }
-	}
-
-	public class WWWForm
-	{
-		public void AddField(string fieldName, string value) { }
 	}
 }
