@@ -42,9 +42,9 @@ public class EffectScore : MonoBehaviour
 				tStrCom = "0" + iNumCombo.ToString();
 
 			m_objStrComChain2.text = "COMBOx" + tStrCom;
-			// Colour values past the table fall back to entry 3.
+			// Colour values past the table fall back to red.
 			if ((int)eColor >= m_arrColorBall.Length)
-				m_objStrComChain2.color = m_arrColorBall[3];
+				m_objStrComChain2.color = m_arrColorBall[(int)BallColor.Red];
 			else
 				m_objStrComChain2.color = m_arrColorBall[(int)eColor];
 			m_objStrComChain2.gameObject.SetActive(true);
@@ -61,7 +61,7 @@ public class EffectScore : MonoBehaviour
 
 			m_objStrComChain2.text = "CHAINx" + tStrCom;
 			if ((int)eColor >= m_arrColorBall.Length)
-				m_objStrComChain2.color = m_arrColorBall[3];
+				m_objStrComChain2.color = m_arrColorBall[(int)BallColor.Red];
 			else
 				m_objStrComChain2.color = m_arrColorBall[(int)eColor];
 			m_objStrComChain2.gameObject.SetActive(true);
@@ -71,7 +71,7 @@ public class EffectScore : MonoBehaviour
 		Player.Instance.AddScore(tScore);
 		m_pTextScore2.text = tScore.ToString();
         if ((int)eColor >= m_arrColorBall.Length)
-            m_pTextScore2.color = m_arrColorBall[3];
+            m_pTextScore2.color = m_arrColorBall[(int)BallColor.Red];
         else
             m_pTextScore2.color = m_arrColorBall[(int)eColor];
 		m_pTextScore2.gameObject.SetActive(true);

@@ -68,7 +68,7 @@ public class LevelManager : MonoBehaviour {
         m_objLevelPrefab = null;
         m_objSupporter   = null;
         m_bHasSupporter  = false;
-        if(TheGameModes.s_iGameMode == 0) {
+        if(TheGameModes.s_iGameMode == (int)GameMode.Classic) {
 
             pTheWorldData               = Menu.m_TheWorldClasssic;
 
@@ -206,7 +206,7 @@ public class LevelManager : MonoBehaviour {
         string l_sBallIDsXmlData            = "";
         int l_iLevelGenTypeXmlData          = 0;
 
-        if(  TheGameModes.s_iGameMode != 0 ){
+        if(  TheGameModes.s_iGameMode != (int)GameMode.Classic ){
 
             l_iLevelIndex                   = TheGameModes.global_iIndexOfLevel - 1;
 

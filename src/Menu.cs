@@ -77,7 +77,7 @@ public class Menu : MonoBehaviour
 		Instantiate(m_objDoor);
 		// Every menu load resets the mode to classic (0). F_btWorldSelection switches it to arcade
 		// (1).
-		TheGameModes.s_iGameMode = 0;
+		TheGameModes.s_iGameMode = (int)GameMode.Classic;
 		Debug.Log("MODE: CLASSIC");
 		//Load Data Setting Path for FrameWork
 		TheDataPathManager.Init();
@@ -313,7 +313,7 @@ public class Menu : MonoBehaviour
 		{
 			m_bChooseModeToPlayDone = true;
 			m_blsAllowChooseTheWorld = false;
-			TheGameModes.s_iGameMode = 1;
+			TheGameModes.s_iGameMode = (int)GameMode.Arcade;
 			Debug.Log("MODE: ARCADE");
 			EffOpenOrCloseScene.Instance.F_CloseDoor();
 			StartCoroutine(I_OpenScene(TheButtonsManager.s_strLEVELSELECTION));

@@ -3,7 +3,7 @@ using UnityEngine;
 public class TheGameModes
 {
     // 0 Classic, 1 Arcade.
-    public static int s_iGameMode = 0;
+    public static int s_iGameMode = (int)GameMode.Classic;
     // 1-based, set by LevelButton.
     public static int global_iIndexOfWorld = 1;
     public static int global_iIndexOfLevel = 1;
