@@ -165,24 +165,24 @@ public class LevelManager : MonoBehaviour {
 
             m_scriptGamePlayManager.m_pSpline = m_objInsLevelPrefab.transform.FindChild("Spline").GetComponent<CurvySpline>();
 
-            Transform l_m_objPlayerPos1 = m_objInsLevelPrefab.transform.FindChild("PlayerPosition_1");
-            if (l_m_objPlayerPos1 != null) {
+            Transform l_transformPlayerPos1 = m_objInsLevelPrefab.transform.FindChild("PlayerPosition_1");
+            if (l_transformPlayerPos1 != null) {
 
-                m_objPlayerPos1 = l_m_objPlayerPos1.gameObject;
+                m_objPlayerPos1 = l_transformPlayerPos1.gameObject;
             }
 
-            Transform l_m_objPlayerPos2 = m_objInsLevelPrefab.transform.FindChild("PlayerPosition_2");
-            if (l_m_objPlayerPos2 != null) {
+            Transform l_transformPlayerPos2 = m_objInsLevelPrefab.transform.FindChild("PlayerPosition_2");
+            if (l_transformPlayerPos2 != null) {
 
-                m_objPlayerPos2         = l_m_objPlayerPos2.gameObject;
+                m_objPlayerPos2         = l_transformPlayerPos2.gameObject;
             }
 
-            Transform l_m_transformSupporterPosition = m_objInsLevelPrefab.transform.FindChild("SupporterPosition");
-            if (l_m_transformSupporterPosition != null){
+            Transform l_transformSupporterPosition = m_objInsLevelPrefab.transform.FindChild("SupporterPosition");
+            if (l_transformSupporterPosition != null){
                 
                 m_bHasSupporter         = true;
                 
-                m_objSupporterContainer.transform.position = l_m_transformSupporterPosition.position;
+                m_objSupporterContainer.transform.position = l_transformSupporterPosition.position;
                 
                 m_objSupporter          = Instantiate( m_prefabSupporter, Vector3.zero, Quaternion.identity );
                 
