@@ -1256,12 +1256,12 @@ public class GamePlayManager : MonoBehaviour
 				// show black line mode arcade
 				if (m_sliderShowBallCount.IsActive())
 				{
-					m_sliderShowBallCount.value = (float)m_nGenBallCount / (float)LevelManager.Instance.m_nBallCount;
+					m_sliderShowBallCount.value = (float)m_nGenBallCount / LevelManager.Instance.m_nBallCount;
 				}
 				// show black line mode classic
 				else if (m_sliderShowBallCount_Classic.IsActive())
 				{
-					m_sliderShowBallCount_Classic.value = (float)m_nGenBallCount / (float)LevelManager.Instance.m_nBallCount;
+					m_sliderShowBallCount_Classic.value = (float)m_nGenBallCount / LevelManager.Instance.m_nBallCount;
 				}
 
 				//Generate zuma list
@@ -1504,7 +1504,7 @@ public class GamePlayManager : MonoBehaviour
 		for(int i = 0; i <= m_iNumOfDangerLight - 1;i++)
 		{
 			yield return new WaitForSeconds(0.1f);
-			Vector2 _pos = (Vector2)m_pSpline.InterpolateByDistance(0.85f * m_pSpline.Length + i * 1f);
+			Vector2 _pos = m_pSpline.InterpolateByDistance(0.85f * m_pSpline.Length + i * 1f);
 			GameObject _light = Instantiate(m_objDangerLight, _pos , Quaternion.identity);
 			m_listWarningLights.Add(_light);
 		}
